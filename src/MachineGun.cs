@@ -1,0 +1,21 @@
+using UnityEngine;
+public class MachineGun : MonoBehaviour {
+	public float amountToRotate;
+	public int amountOfRounds;
+	[Header("Debug - Do Not Edit")]
+	public Vector3 rotation;
+	void Start () {
+		
+	}
+	void FixedUpdate () {
+		rotation = transform.eulerAngles;
+		rotation.z += amountToRotate;
+		transform.rotation = Quaternion.Euler (rotation);
+	}
+	public void OnTriggerEnter(Collider other){
+		if (other.gameObject.layer == 11) {
+			UIManager.uiManager.MachineGunPickup(amountOfRounds);
+			Destroy (gameObject);
+		}
+	}
+}
