@@ -1,0 +1,9 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class LoadingScreenManager : MonoBehaviour {
+
+    public static void LoadScene (int sceneNumber) {
+        SceneManager.LoadScene (sceneNumber);
+    }
+}
