@@ -72,7 +72,7 @@ public class EnemyWeapon : MonoBehaviour
 
 	IEnumerator ShotReset()
 	{
-		if (numberOfShots < 3)
+		if (numberOfShots < 2)
 		{
 			numberOfShots += 1;
 			yield return new WaitForSeconds(shotDelay);

@@ -14,9 +14,7 @@ public class LavaDamage : MonoBehaviour {
         if (collision.gameObject.layer == 11 && !damaged)
         {
             damaged = true;
-            // The fixed 5 is passed instead of the damage field, so the inspector value has no
-            // effect here.
-            StartCoroutine(ApplyDamage(5));
+            StartCoroutine(ApplyDamage(damage));
         }
     }
 
