@@ -63,10 +63,10 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Logs in and loads the game scene as the play button does.</summary>
-    protected void StartGame(string name = "player")
+    protected void StartGame(string name = "player", bool touch = false)
     {
         RegisterAndLogIn(name);
-        Run("send StartGameButton LoadScene 1", "wait 1");
+        Run("set TouchToggle " + (touch ? "on" : "off"), "send Options ChangeTouch", "send StartGameButton LoadScene 1", "wait 1");
     }
 
     public void Dispose()

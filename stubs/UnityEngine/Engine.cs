@@ -105,7 +105,7 @@ namespace UnityEngine
             foreach (var mb in Behaviours())
             {
                 var anim = mb.gameObject.GetComponent<Animator>();
-                if (anim != null && anim.enabled) Send(mb, "OnAnimatorIK", 0);
+                if (mb.started && anim != null && anim.enabled) Send(mb, "OnAnimatorIK", 0);
             }
             RunDestroys();
             if (pendingScene.HasValue) ProcessSceneLoad();
