@@ -40,7 +40,7 @@ public static class GameScene
         var lava = Obj("Lava", position: new Vector3(-18.5f, 0.025f, 0f), layer: Terrain);
         lava.Add<BoxCollider>(b => b.size = new Vector3(3f, 0.05f, 10f));
         lava.Add<MeshRenderer>(r => r.material = new Material("Lava"));
-        lava.Add<LavaDamage>(l => l.damage = 5);
+        lava.Add<LavaDamage>(l => l.damage = 10);
 
         // A shelter before the pit: the camera goes inside at x = -24 and back outside at x = -31.
         CameraSwitch("InsideTrigger", -24f, true);

@@ -72,7 +72,7 @@ public class EnemyWeapon : MonoBehaviour
 
 	IEnumerator ShotReset()
 	{
-		if (numberOfShots < 2)
+		if (numberOfShots < 3)
 		{
 			numberOfShots += 1;
 			yield return new WaitForSeconds(shotDelay);

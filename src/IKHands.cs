@@ -42,7 +42,7 @@ public class IKHands : MonoBehaviour {
 		if (animStat.runSpeed < 0.01f && animStat.runSpeed > -0.01f) {
 			audioSource.volume = 0;
 		} else {
-			if (rootObj.GetComponent<PlayerDeath> ().death != true) {
+			if (ScoreTracker.scoreBoard.dead != true) {
 				audioSource.volume = OptionsManager.options.soundVolume / 100;
 			}
 		}

@@ -14,7 +14,7 @@ using UnityEngine;
 public abstract class GameTest : IDisposable
 {
     protected readonly WebApplication Server;
-    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "evo-test-" + Guid.NewGuid().ToString("N"));
+    protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
     readonly StringWriter output = new StringWriter();
     readonly TextWriter console = Console.Out;
 

@@ -28,6 +28,13 @@ public class GameTests : GameTest
         Assert.Equal(0f, player.position.y, 2);
         Assert.True(Obj("PlayerModel").GetComponent<AnimatorStats>().grounded);
 
+        var steps = Obj("PlayerModel").GetComponent<AudioSource>();
+        Run("send PlayerModel PlaySound");
+        Assert.Equal(0f, steps.volume);
+        Run("pad 1 0 0 0", "wait 0.3", "send PlayerModel PlaySound");
+        Assert.Equal(0.8f, steps.volume, 3);
+        Run("pad 0 0 0 0");
+
         Run("pad 0 0 0 1", "wait 0.5");
         Assert.True(Obj("Arm").transform.localEulerAngles.z > 60f);
     }
@@ -106,9 +113,9 @@ public class GameTests : GameTest
         Accounts.Find("kurt").HighScore = 1000;
         Obj("Player").transform.position = new Vector3(-18, 0, 0);
         Run("send ScoreTracker ScoreboardUpdate 550", "wait 0.1");
-        Assert.Equal(45, Score.health);
-        Run("wait 0.1");
         Assert.Equal(40, Score.health);
+        Run("wait 0.1");
+        Assert.Equal(30, Score.health);
 
         Run("pad -1 0 0 0", "wait 6");
         Assert.True(Score.dead);
@@ -182,5 +189,7 @@ public class GameTests : GameTest
         Assert.Contains("FPS - 60", shown);
         Assert.Contains("Time - 00:0", shown);
         Assert.Contains("Enemies Killed 0", shown);
+        Run("send EnemyHead BulletHit 999", "wait 0.1");
+        Assert.Equal("Enemies Killed 1", Get<Text>("EnemiesText").text);
     }
 }

@@ -177,7 +177,9 @@ public class MenuTests : GameTest
         Assert.True(Obj("MenuCamera").transform.eulerAngles.y > turn);
 
         Time.timeScale = 0;
-        Run("send SceneLoader SceneLoad Menu", "wait 0.1");
+        Run("send SceneLoader SceneLoad Menu");
+        Assert.False(Obj("PauseMenu").activeSelf);
+        Run("wait 0.1");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, Engine.ActiveSceneIndex);
 

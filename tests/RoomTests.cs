@@ -9,7 +9,7 @@ public class RoomTests : GameTest
     static IEnumerable<EnemyStats> Enemies => Engine.World().Select(g => g.GetComponent<EnemyStats>()).Where(s => s != null);
 
     [Fact]
-    public void EnemiesSeeThePlayerAndFireBurstsOfThree()
+    public void EnemiesSeeThePlayerAndFireBurstsOfFour()
     {
         StartGame();
         ScoreTracker.scoreBoard.health = 100000;
@@ -28,7 +28,7 @@ public class RoomTests : GameTest
         var gaps = shots.Zip(shots.Skip(1), (a, b) => b - a).ToList();
         var pauses = Enumerable.Range(0, gaps.Count).Where(i => gaps[i] > 30).ToList();
         Assert.True(pauses.Count >= 2);
-        Assert.All(pauses.Zip(pauses.Skip(1), (a, b) => b - a), shotsBetween => Assert.Equal(3, shotsBetween));
+        Assert.All(pauses.Zip(pauses.Skip(1), (a, b) => b - a), shotsBetween => Assert.Equal(4, shotsBetween));
         Assert.All(pauses, i => Assert.InRange(gaps[i], 55, 66));
 
         Assert.True(Get<TankTurret>("TankTurret").playerSeen);

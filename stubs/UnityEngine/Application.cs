@@ -11,13 +11,13 @@ namespace UnityEngine
 {
     public static class Application
     {
-        /// <summary>The folder named by UNITY_PERSISTENT_DATA_PATH (default: temp/evo-persistent), created on use.</summary>
+        /// <summary>The folder named by UNITY_PERSISTENT_DATA_PATH (default: temp/game-persistent), created on use.</summary>
         public static string persistentDataPath
         {
             get
             {
                 string path = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH");
-                if (string.IsNullOrEmpty(path)) path = Path.Combine(Path.GetTempPath(), "evo-persistent");
+                if (string.IsNullOrEmpty(path)) path = Path.Combine(Path.GetTempPath(), "game-persistent");
                 Directory.CreateDirectory(path);
                 return path;
             }
