@@ -216,7 +216,7 @@ public static class GameRooms
             s.grunts = new[] { Clip("EnemyGrunt1", 0.5f), Clip("EnemyGrunt2", 0.5f), Clip("EnemyGrunt3", 0.6f) };
         });
         root.Add<EnemyMovement>(m => { m.animatorComponent = model; m.headObj = head; });
-        root.Add<NavMeshAgent>(a => { a.speed = 2f; a.angularSpeed = 270f; a.acceleration = 8f; a.baseOffset = 0f; });
+        root.Add<NavMeshAgent>(a => { a.speed = 2f; a.angularSpeed = 270f; a.baseOffset = 0f; });
         root.Add<AgentLinkMover>(l =>
         {
             l.method = OffMeshLinkMoveMethod.Parabola;

@@ -15,7 +15,6 @@ namespace InControl
     {
         public float X, Y;
         public bool IsPressed => X * X + Y * Y > 0.04f;
-        public Vector2 Value => new Vector2(X, Y);
         public static implicit operator bool(TwoAxisInputControl control) => control.IsPressed;
     }
 
@@ -27,7 +26,6 @@ namespace InControl
         public readonly TwoAxisInputControl LeftStick = new TwoAxisInputControl(), RightStick = new TwoAxisInputControl();
         int commandPressedFrame = -1, commandReleasedFrame = -1;
 
-        public bool CommandIsPressed => Command.IsPressed;
         public bool CommandWasPressed => Time.frameCount == commandPressedFrame;
         public bool CommandWasReleased => Time.frameCount == commandReleasedFrame;
 

@@ -11,18 +11,9 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         readonly Dictionary<AvatarIKGoal, Vector3> ikPositionValues = new Dictionary<AvatarIKGoal, Vector3>();
-        readonly Dictionary<AvatarIKGoal, Quaternion> ikRotationValues = new Dictionary<AvatarIKGoal, Quaternion>();
-        readonly Dictionary<AvatarIKGoal, float> ikPositionWeightValues = new Dictionary<AvatarIKGoal, float>();
-        readonly Dictionary<AvatarIKGoal, float> ikRotationWeightValues = new Dictionary<AvatarIKGoal, float>();
-
-        public float speed = 1f;
-        public bool applyRootMotion;
 
         public IReadOnlyDictionary<string, object> parameters => values;
         public IReadOnlyDictionary<AvatarIKGoal, Vector3> ikPositions => ikPositionValues;
-        public IReadOnlyDictionary<AvatarIKGoal, Quaternion> ikRotations => ikRotationValues;
-        public IReadOnlyDictionary<AvatarIKGoal, float> ikPositionWeights => ikPositionWeightValues;
-        public IReadOnlyDictionary<AvatarIKGoal, float> ikRotationWeights => ikRotationWeightValues;
         public Vector3 lookAtPosition { get; private set; }
         public float lookAtWeight { get; private set; }
 
@@ -32,19 +23,14 @@ namespace UnityEngine
         public float GetFloat(string name) => Get<float>(name);
         public void SetBool(string name, bool value) => values[name] = value;
         public bool GetBool(string name) => Get<bool>(name);
-        public void SetInteger(string name, int value) => values[name] = value;
-        public int GetInteger(string name) => Get<int>(name);
         public void SetTrigger(string name) => values[name] = true;
         public void ResetTrigger(string name) => values[name] = false;
 
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) => ikPositionValues[goal] = goalPosition;
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) => ikRotationValues[goal] = goalRotation;
-        public void SetIKPositionWeight(AvatarIKGoal goal, float value) => ikPositionWeightValues[goal] = value;
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) => ikRotationWeightValues[goal] = value;
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float value) { }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
         public Vector3 GetIKPosition(AvatarIKGoal goal) => ikPositionValues.TryGetValue(goal, out var v) ? v : Vector3.zero;
-        public Quaternion GetIKRotation(AvatarIKGoal goal) => ikRotationValues.TryGetValue(goal, out var v) ? v : Quaternion.identity;
-        public float GetIKPositionWeight(AvatarIKGoal goal) => ikPositionWeightValues.TryGetValue(goal, out var v) ? v : 0f;
-        public float GetIKRotationWeight(AvatarIKGoal goal) => ikRotationWeightValues.TryGetValue(goal, out var v) ? v : 0f;
         public void SetLookAtWeight(float weight) => lookAtWeight = weight;
         public void SetLookAtPosition(Vector3 lookAtPosition) => this.lookAtPosition = lookAtPosition;
     }
@@ -57,10 +43,6 @@ namespace UnityEngine
         public float outTangent;
 
         public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
-        }
     }
 
     [Serializable]
@@ -70,16 +52,6 @@ namespace UnityEngine
 
         public AnimationCurve() { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = (Keyframe[])keys.Clone(); Array.Sort(this.keys, (a, b) => a.time.CompareTo(b.time)); }
-
-        public int length => keys.Length;
-
-        public int AddKey(float time, float value)
-        {
-            var list = new List<Keyframe>(keys) { new Keyframe(time, value) };
-            list.Sort((a, b) => a.time.CompareTo(b.time));
-            keys = list.ToArray();
-            return Array.FindIndex(keys, k => k.time == time);
-        }
 
         public float Evaluate(float time)
         {
@@ -93,8 +65,5 @@ namespace UnityEngine
                 }
             return keys[keys.Length - 1].value;
         }
-
-        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) =>
-            new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
     }
 }

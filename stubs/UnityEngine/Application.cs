@@ -26,8 +26,6 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
 
         public static void OpenURL(string url) => Console.Out.WriteLine("OpenURL: " + url);
-
-        public static void Quit() { }
     }
 
     public struct Resolution

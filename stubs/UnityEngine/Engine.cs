@@ -25,15 +25,12 @@ namespace UnityEngine
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
         static readonly Dictionary<(Type, string), MethodInfo> methodCache = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<Coroutine, (int frame, float at)> resume = new Dictionary<Coroutine, (int, float)>();
-        static long serialCounter;
         static bool loading;
         static int? pendingScene;
         static float fixedAccumulator;
 
         public static int ActiveSceneIndex { get; private set; } = -1;
-        public static string ActiveSceneName => scenes.TryGetValue(ActiveSceneIndex, out var s) ? s.name : "";
 
-        internal static long NextSerial() => ++serialCounter;
         internal static void Register(GameObject g) => objects.Add(g);
 
         /// <summary>Live scene objects (not prefabs, not destroyed), in creation order.</summary>
@@ -92,7 +89,6 @@ namespace UnityEngine
                 try
                 {
                     Broadcast("FixedUpdate");
-                    foreach (var c in BuiltIns()) Guard(c.EngineFixedStep);
                     Physics.Step();
                 }
                 finally { Time.inFixed = false; }
@@ -311,9 +307,6 @@ namespace UnityEngine
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(s => s.owner == (object)owner && (method == null || s.method == method));
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(s => s.owner == (object)owner && s.method == method);
-
         static void RunInvokes()
         {
             foreach (var s in invokes.Where(s => Time.time >= s.at - 1e-5f).OrderBy(s => s.at).ToList())
@@ -510,16 +503,9 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-        public int buildIndex;
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
         public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
-        public static Scene GetActiveScene() => new Scene { name = Engine.ActiveSceneName, buildIndex = Engine.ActiveSceneIndex };
     }
 }

@@ -20,7 +20,6 @@ namespace UnityEngine.AI
         public Transform endTransform;
         public bool activated = true;
         public bool biDirectional = true;
-        public float costOverride = -1f;
     }
 
     public class NavMeshSurface : Behaviour
@@ -35,7 +34,6 @@ namespace UnityEngine.AI
 
         public float speed = 3.5f;
         public float angularSpeed = 120f;
-        public float acceleration = 8f;
         public float stoppingDistance;
         public bool autoBraking = true;
         public int avoidancePriority = 50;
@@ -49,7 +47,6 @@ namespace UnityEngine.AI
         [NonSerialized] bool onLink;
         [NonSerialized] OffMeshLinkData linkData;
         [NonSerialized] OffMeshLink lastLink;
-        [NonSerialized] Vector3 lastVelocity;
 
         public Vector3 destination
         {
@@ -57,36 +54,21 @@ namespace UnityEngine.AI
             set { target = value; pathSet = true; }
         }
 
-        public bool hasPath => pathSet;
         public bool pathPending => false;
-        public bool isOnNavMesh => true;
         public bool isOnOffMeshLink => onLink;
         public OffMeshLinkData currentOffMeshLinkData => onLink ? linkData : default;
         public float remainingDistance => pathSet ? Vector3.Distance(transform.position, target) : 0f;
-        public Vector3 velocity => lastVelocity;
-
-        public bool SetDestination(Vector3 target) { destination = target; return true; }
-        public void ResetPath() => pathSet = false;
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            onLink = false;
-            return true;
-        }
 
         public void CompleteOffMeshLink() => onLink = false;
 
         internal override void EngineFrame()
         {
-            lastVelocity = Vector3.zero;
             if (onLink || !pathSet || isStopped) return;
             float dt = Time.deltaTime;
             Vector3 from = transform.position;
             if (Vector3.Distance(from, target) > stoppingDistance)
                 transform.position = Vector3.MoveTowards(from, target, speed * dt);
             Vector3 step = transform.position - from;
-            if (dt > 0) lastVelocity = step / dt;
             Vector3 flat = new Vector3(step.x, 0f, step.z);
             if (updateRotation && angularSpeed > 0 && flat.sqrMagnitude > 1e-10f)
                 transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(flat), angularSpeed * dt);

@@ -31,8 +31,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public override string ToString() => name + " (" + GetType().FullName + ")";
-
         public static void Destroy(Object obj) => Destroy(obj, 0f);
 
         public static void Destroy(Object obj, float t)
@@ -62,7 +60,6 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         internal bool keepOnLoad;
         internal bool prefab;
-        internal readonly long serial;
         Transform transformValue;
 
         public string tag = "Untagged";
@@ -73,7 +70,6 @@ namespace UnityEngine
         public GameObject(string name)
         {
             this.name = name;
-            serial = Engine.NextSerial();
             transformValue = new Transform();
             Attach(transformValue);
             Engine.Register(this);
@@ -82,7 +78,6 @@ namespace UnityEngine
         internal GameObject(string name, bool noTransform)
         {
             this.name = name;
-            serial = Engine.NextSerial();
             Engine.Register(this);
         }
 
@@ -149,23 +144,14 @@ namespace UnityEngine
             if (before != after) Engine.ActiveChanged(this, after);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public static GameObject FindWithTag(string tag) =>
             Engine.World().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.World().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 
         public static GameObject Find(string name) =>
             Engine.World().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (var b in components.OfType<MonoBehaviour>().ToList()) Engine.Send(b, methodName, value);
-        }
     }
 
     public class Component : Object
@@ -178,13 +164,10 @@ namespace UnityEngine
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-        public bool CompareTag(string t) => gameObject.tag == t;
 
-        /// <summary>Engine components' own work in each fixed step and each frame.</summary>
-        internal virtual void EngineFixedStep() { }
+        /// <summary>Engine components' own work in each frame.</summary>
         internal virtual void EngineFrame() { }
     }
 
@@ -223,16 +206,9 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
+    public abstract class CustomYieldInstruction
     {
         public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
@@ -240,13 +216,6 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
     }
 
     public class MonoBehaviour : Behaviour
@@ -263,16 +232,7 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, routine, methodName);
         }
 
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
-
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -280,12 +240,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public class RequireComponent : Attribute
@@ -303,7 +257,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
     }
 
     public static class Time
@@ -317,7 +270,6 @@ namespace UnityEngine
         public static float unscaledDeltaTime => frameStep;
         public static float time { get; internal set; }
         public static float fixedTime { get; internal set; }
-        public static float unscaledTime => realtimeSinceStartup;
         public static float realtimeSinceStartup { get; internal set; }
         public static int frameCount { get; internal set; }
     }

@@ -8,9 +8,9 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum CollisionFlags { None = 0, Below = 4 }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
 
     public struct Bounds
     {
@@ -21,10 +21,6 @@ namespace UnityEngine
         public Vector3 extents => size * 0.5f;
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
-
-        public bool Contains(Vector3 p) => Physics.Overlaps(this, new Bounds(p, Vector3.zero), 0f);
-        public bool Intersects(Bounds b) => Physics.Overlaps(this, b, 0f);
-        public override string ToString() => "Center: " + center + ", Extents: " + extents;
     }
 
     public struct LayerMask
@@ -50,8 +46,6 @@ namespace UnityEngine
             foreach (var e in Physics.Layers()) if (e.Value == layerName) return e.Key;
             return -1;
         }
-
-        public static string LayerToName(int layer) => Physics.Layers().TryGetValue(layer, out var n) ? n : "";
     }
 
     public abstract class Collider : Component
@@ -113,7 +107,6 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f;
         public float height = 2f;
-        public int direction = 1;
 
         internal override Bounds LocalBox(Vector3 s) => Physics.CapsuleBox(center, radius, height, s);
     }
@@ -123,9 +116,6 @@ namespace UnityEngine
         public Vector3 center;
         public float radius = 0.5f;
         public float height = 2f;
-        public float slopeLimit = 45f;
-        public float stepOffset = 0.3f;
-        public float skinWidth = 0.08f;
         [NonSerialized] bool grounded;
 
         public bool isGrounded => grounded;
@@ -156,10 +146,8 @@ namespace UnityEngine
         public bool isKinematic;
         [NonSerialized] public Vector3 velocity;
         [NonSerialized] internal Vector3? target;
-        [NonSerialized] internal Quaternion? targetRotation;
 
         public void MovePosition(Vector3 position) => target = position;
-        public void MoveRotation(Quaternion rotation) => targetRotation = rotation;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -198,10 +186,6 @@ namespace UnityEngine
         public Collider collider { get; }
         public ContactPoint[] contacts { get; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public int contactCount => contacts.Length;
-        public ContactPoint GetContact(int index) => contacts[index];
         public IEnumerator GetEnumerator() => contacts.GetEnumerator();
     }
 
@@ -212,14 +196,12 @@ namespace UnityEngine
         public float distance;
         public Collider collider;
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public static partial class Physics
     {
         public const int IgnoreRaycastLayer = 1 << 2;
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
         const float Touch = 0.01f;
 
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
@@ -240,9 +222,6 @@ namespace UnityEngine
             }
             return layers;
         }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask);
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
@@ -375,7 +354,6 @@ namespace UnityEngine
         {
             Transform t = rb.transform;
             Vector3 start = t.position;
-            if (rb.targetRotation.HasValue) { t.rotation = rb.targetRotation.Value; rb.targetRotation = null; }
             if (rb.target.HasValue)
             {
                 t.position = rb.target.Value;

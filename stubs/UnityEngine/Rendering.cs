@@ -7,15 +7,7 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Color color = Color.white;
-
         public Material(string name) { this.name = name; }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-        }
     }
 
     public class Mesh : Object
@@ -44,15 +36,6 @@ namespace UnityEngine
         }
 
         public int[] GetTriangles(int submesh) => (int[])submeshes[submesh].Clone();
-
-        public void SetTriangles(int[] triangles, int submesh)
-        {
-            if (submesh >= subMeshCount) subMeshCount = submesh + 1;
-            submeshes[submesh] = (int[])triangles.Clone();
-        }
-
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
     }
 
     public class MeshFilter : Component
@@ -75,9 +58,6 @@ namespace UnityEngine
                 materials[0] = value;
             }
         }
-
-        public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -89,9 +69,6 @@ namespace UnityEngine
 
     public class TrailRenderer : Renderer
     {
-        public float time = 5f;
-        public bool emitting = true;
-
         public void Clear() { }
     }
 }

@@ -1,12 +1,11 @@
 // Stand-in of the Unity engine's Transform and RectTransform: a local position, rotation and
 // scale under an optional parent; world values are worked out through the parent chain.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Vector3 localPos;
         internal Quaternion localRot = Quaternion.identity;
@@ -16,13 +15,10 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Quaternion localRotation { get => localRot; set => localRot = value; }
-        public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
         public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
 
         public Transform parent { get => parentValue; set => SetParent(value, true); }
         public Transform root => parentValue == null ? this : parentValue.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public Quaternion rotation
         {
@@ -42,7 +38,6 @@ namespace UnityEngine
 
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
@@ -52,11 +47,6 @@ namespace UnityEngine
             Vector3 s = lossyScale;
             return new Vector3(s.x == 0 ? 0 : local.x / s.x, s.y == 0 ? 0 : local.y / s.y, s.z == 0 ? 0 : local.z / s.z);
         }
-
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-
-        public void SetParent(Transform newParent) => SetParent(newParent, true);
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
@@ -73,11 +63,6 @@ namespace UnityEngine
 
         public void SetPositionAndRotation(Vector3 pos, Quaternion rot) { position = pos; rotation = rot; }
 
-        public void Translate(Vector3 translation) => position += translation;
-
-        public void Rotate(Vector3 eulers) => localRot = localRot * Quaternion.Euler(eulers);
-
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
@@ -86,16 +71,6 @@ namespace UnityEngine
             Vector3 dir = worldPosition - position;
             if (dir.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(dir, worldUp);
         }
-
-        public Transform Find(string n)
-        {
-            foreach (var c in children) if (c.name == n) return c;
-            return null;
-        }
-
-        public bool IsChildOf(Transform p) => this == p || (parentValue != null && parentValue.IsChildOf(p));
-
-        public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         internal Component FindInChildren(Type type, bool includeInactive)
         {
@@ -125,7 +100,6 @@ namespace UnityEngine
     public sealed class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = value; }
 
         internal override void CopyFrom(Transform old)
         {

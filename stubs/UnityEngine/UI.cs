@@ -20,7 +20,6 @@ namespace UnityEngine.UI
 
         public string text { get => textValue; set => textValue = value ?? ""; }
         public bool resizeTextForBestFit;
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -48,7 +47,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public struct ColorBlock : IEquatable<ColorBlock>
+    public struct ColorBlock
     {
         public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor;
         public float colorMultiplier, fadeDuration;
@@ -63,13 +62,6 @@ namespace UnityEngine.UI
             colorMultiplier = 1f,
             fadeDuration = 0.1f,
         };
-
-        public bool Equals(ColorBlock o) => normalColor == o.normalColor && highlightedColor == o.highlightedColor && pressedColor == o.pressedColor
-            && selectedColor == o.selectedColor && disabledColor == o.disabledColor && colorMultiplier == o.colorMultiplier && fadeDuration == o.fadeDuration;
-        public override bool Equals(object obj) => obj is ColorBlock o && Equals(o);
-        public override int GetHashCode() => normalColor.GetHashCode();
-        public static bool operator ==(ColorBlock a, ColorBlock b) => a.Equals(b);
-        public static bool operator !=(ColorBlock a, ColorBlock b) => !a.Equals(b);
     }
 
     public class Selectable : Behaviour
@@ -87,19 +79,12 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        float min, max = 1f, current;
-        bool whole;
+        float max = 1f, current;
 
-        public float minValue { get => min; set { min = value; Set(current); } }
         public float maxValue { get => max; set { max = value; Set(current); } }
-        public bool wholeNumbers { get => whole; set { whole = value; Set(current); } }
         public float value { get => current; set => Set(value); }
 
-        void Set(float v)
-        {
-            v = Mathf.Clamp(v, min, max);
-            current = whole ? Mathf.Round(v) : v;
-        }
+        void Set(float v) => current = Mathf.Clamp(v, 0f, max);
     }
 
     public class InputField : Selectable

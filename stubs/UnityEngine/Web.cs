@@ -13,7 +13,6 @@ namespace UnityEngine
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString(System.Globalization.CultureInfo.InvariantCulture));
     }
 
     public sealed class WWW : CustomYieldInstruction
@@ -24,7 +23,6 @@ namespace UnityEngine
         public string text { get; } = "";
         /// <summary>null on success; the failure's message, or e.g. "404 Not Found" for a non-2xx answer.</summary>
         public string error { get; }
-        public bool isDone => true;
         public override bool keepWaiting => false;
 
         public WWW(string url) : this(url, null) { }
@@ -72,6 +70,5 @@ namespace UnityEngine.Networking
 {
     public static class UnityWebRequest
     {
-        public static string EscapeURL(string s) => WWW.EscapeURL(s);
     }
 }
