@@ -149,6 +149,7 @@ public static class Host
     {
         if (v is UnityEngine.Object o) return o == null ? "null" : o.name;
         if (v is string s) return "\"" + s + "\"";
+        if (v is UnityEngine.UI.ColorBlock b) return "{normalColor: " + Format(b.normalColor) + "}";
         if (v is IDictionary d) return "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => k + ": " + Format(d[k]))) + "}";
         if (v is IEnumerable e) return "[" + string.Join(", ", e.Cast<object>().Select(Format)) + "]";
         if (v is IFormattable f) return f.ToString(null, Inv);
