@@ -30,7 +30,13 @@ public static class GameScene
         killZone.Add<killscript>();
 
         // Pickups along the path left of the start, their trigger box at y = 1 (the player's body).
-        PickupPrefabs = new[] { MedPrefab(), ArmourPrefab(), ShotgunPrefab(), MachineGunPrefab() };
+        PickupPrefabs = new[]
+        {
+            Pickup<MedPickup>("MedPickup", "Med", p => { p.amountToRotate = 2f; p.amountOfHealth = 25; }),
+            Pickup<ArmourPickup>("ArmourPickup", "Armour", p => { p.amountToRotate = 2f; p.amountOfArmour = 25; }),
+            Pickup<ShotgunPickup>("ShotgunPickup", "Shotgun", p => { p.amountToRotate = 2f; p.amountOfRounds = 10; }),
+            Pickup<MachineGun>("MachineGun", "MachineGun", p => { p.amountToRotate = 2f; p.amountOfRounds = 30; }),
+        };
         Place(PickupPrefabs[0], -4f);
         Place(PickupPrefabs[1], -7f);
         Place(PickupPrefabs[2], -10f);
@@ -209,39 +215,12 @@ public static class GameScene
 
     // ---- Prefabs (host-made: they never tick; Instantiate makes live copies).
 
-    static GameObject PickupBase(string name, string material)
+    static GameObject Pickup<T>(string name, string material, System.Action<T> init) where T : Component
     {
         var go = Prefab(name);
         go.Add<BoxCollider>(b => { b.isTrigger = true; b.size = Vector3.one; });
         go.Add<MeshRenderer>(r => r.material = new Material(material));
-        return go;
-    }
-
-    static GameObject MedPrefab()
-    {
-        var go = PickupBase("MedPickup", "Med");
-        go.Add<MedPickup>(p => { p.amountToRotate = 2f; p.amountOfHealth = 25; });
-        return go;
-    }
-
-    static GameObject ArmourPrefab()
-    {
-        var go = PickupBase("ArmourPickup", "Armour");
-        go.Add<ArmourPickup>(p => { p.amountToRotate = 2f; p.amountOfArmour = 25; });
-        return go;
-    }
-
-    static GameObject ShotgunPrefab()
-    {
-        var go = PickupBase("ShotgunPickup", "Shotgun");
-        go.Add<ShotgunPickup>(p => { p.amountToRotate = 2f; p.amountOfRounds = 10; });
-        return go;
-    }
-
-    static GameObject MachineGunPrefab()
-    {
-        var go = PickupBase("MachineGun", "MachineGun");
-        go.Add<MachineGun>(p => { p.amountToRotate = 2f; p.amountOfRounds = 30; });
+        go.Add(init);
         return go;
     }
 

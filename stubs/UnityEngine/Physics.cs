@@ -10,8 +10,6 @@ namespace UnityEngine
 {
     public enum CollisionFlags { None = 0, Below = 4 }
 
-    public enum ForceMode { Force, Acceleration, Impulse }
-
     public struct Bounds
     {
         public Vector3 center, size;
@@ -149,21 +147,15 @@ namespace UnityEngine
 
         public void MovePosition(Vector3 position) => target = position;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            float m = mode == ForceMode.Force || mode == ForceMode.Impulse ? Mathf.Max(mass, 1e-4f) : 1f;
-            float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1f;
-            velocity += force * (dt / m);
-        }
-
+        /// <summary>A force (as ForceMode.Force) for one fixed step, falling off to 0 at the radius.</summary>
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
         {
+            if (isKinematic) return;
             Vector3 d = transform.position - explosionPosition;
             float dist = d.magnitude;
             if (explosionRadius > 0 && dist > explosionRadius) return;
             float falloff = explosionRadius > 0 ? 1f - dist / explosionRadius : 1f;
-            AddForce((dist > 1e-5f ? d / dist : Vector3.up) * (explosionForce * falloff));
+            velocity += (dist > 1e-5f ? d / dist : Vector3.up) * (explosionForce * falloff * Time.fixedDeltaTime / Mathf.Max(mass, 1e-4f));
         }
     }
 
