@@ -100,7 +100,7 @@ public static class GameScene
         bottom.Add<Rigidbody>(r => r.isKinematic = true);
         bottom.Add<CapsuleCollider>(c => { c.center = new Vector3(0f, 0.5f, 0f); c.radius = 0.3f; c.height = 1f; });
 
-        player.Add<PlayerMovement>(m => { m.player = model; m.turnSpeed = 1000f; m.gravity = 0.6f; m.jumpSpeed = 0.25f; });
+        player.Add<PlayerMovement>(m => { m.player = model; m.turnSpeed = 1000f; m.gravity = 30f; m.jumpSpeed = 12.5f; });
         player.Add<PlayerInput>();
         player.Add<PlayerManager>(m => m.weapon = gun);
         player.Add<PlayerDeath>(d =>

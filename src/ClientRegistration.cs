@@ -81,7 +81,7 @@ public class ClientRegistration : MonoBehaviour {
     IEnumerator PostCreateAccount (string name, string password, string email) {
         using (MD5 md5Hash = MD5.Create ()) {
             string hash = GetMd5Hash (md5Hash, name + password + SECRET_KEY);
-            postURL = ADD_USER_URL + "name=" + WWW.EscapeURL (name) + "&password=" + WWW.EscapeURL (password) + "&email=" + WWW.EscapeURL (email) + "&mailing=" + WWW.EscapeURL (agreeMailing) + "&hash=" + WWW.EscapeURL (hash);
+            postURL = ADD_USER_URL + "name=" + WWW.EscapeURL (name) + "&email=" + WWW.EscapeURL (email) + "&mailing=" + WWW.EscapeURL (agreeMailing) + "&hash=" + WWW.EscapeURL (hash);
             WWWForm form = new WWWForm ();
             form.AddField ("name", name);
             form.AddField ("password", password);

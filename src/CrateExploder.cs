@@ -18,10 +18,10 @@ public class CrateExploder : MonoBehaviour
     public IEnumerator SplitMesh(bool destroy)
     {
 
-        if (GetComponent<MeshFilter>() == null || GetComponent<SkinnedMeshRenderer>() == null)
+        if (GetComponent<MeshFilter>() == null && GetComponent<SkinnedMeshRenderer>() == null)
         {
             // No mesh to render
-            yield return null;
+            yield break;
         }
 
         //Disable collisions

@@ -14,7 +14,7 @@ public class DebugMenu : MonoBehaviour {
     public void Update () {
         float t = Time.realtimeSinceStartup;
         minute = Mathf.Floor (t / 60).ToString ("00");
-        second = (t % 60).ToString ("00");
+        second = Mathf.Floor (t % 60).ToString ("00");
 
         if (RoomSpawner.roomSpawner != null) {
             roomSpawner_Text.text = "Rooms Spawned - " + RoomSpawner.roomSpawner.roomsSpawned.ToString ();

@@ -123,11 +123,11 @@ public class EnemyMovement : MonoBehaviour
                 //if x is greater - that means the enemy is on the left side of the character, move rotator to simulate looking at player
                 if (lookAtRotation.x > 0)
                 {
-                    lookAtRotation.y -= 90;
+                    lookAtRotation.y = -90;
                 }
                 else
                 {
-                    lookAtRotation.y += 90;
+                    lookAtRotation.y = 90;
                 }
 
                 //fix angles for axis correction

@@ -49,6 +49,7 @@ public class LeaderboardFill : MonoBehaviour {
                 loggingIn = false;
             }
         }
+        loggingIn = false;
     }
 
     public IEnumerator OnlineScores (string name) {

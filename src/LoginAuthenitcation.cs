@@ -57,8 +57,10 @@ public class LoginAuthenitcation : MonoBehaviour {
     IEnumerator PostLoginAccount (string name, string password) {
         using (MD5 md5Hash = MD5.Create ()) {
             string hash = GetMd5Hash (md5Hash, name + password + SECRET_KEY);
-            string postURL = GET_USER_URL + "name=" + WWW.EscapeURL (name) + "&password=" + WWW.EscapeURL (password) + "&hash=" + WWW.EscapeURL (hash);
-            WWW hsPost = new WWW (postURL);
+            string postURL = GET_USER_URL + "name=" + WWW.EscapeURL (name) + "&hash=" + WWW.EscapeURL (hash);
+            WWWForm form = new WWWForm ();
+            form.AddField ("password", password);
+            WWW hsPost = new WWW (postURL, form);
             yield return hsPost;
             if (hsPost.error != null) {
                 Debug.Log ("Error: " + hsPost.error + hsPost.text);

@@ -23,6 +23,7 @@ public class OnOpenProfile : MonoBehaviour {
                 b.colors = standardColor;
             }
         }
+        choiceSelection = OptionsManager.options.characterSkin;
     }
 
     public void SelectSkin (int skinToApply) {

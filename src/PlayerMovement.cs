@@ -50,7 +50,7 @@ public class PlayerMovement : MonoBehaviour {
 			}
 		}
 		moveVector.x = leftRight / 10;
-		moveVector.y = vSpeed;
+		moveVector.y = vSpeed * Time.deltaTime;
 		rb.Move (moveVector);
 		if (transform.position.z != 0) {
 			    transform.SetPositionAndRotation (new Vector3 (transform.position.x, transform.position.y, 0f), transform.rotation);

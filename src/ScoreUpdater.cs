@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -49,7 +51,7 @@ public class ScoreUpdater : MonoBehaviour
 
     IEnumerator PostUpdateScore(string name, string scoreToPost)
     {
-        string postURL = POST_SCORE + "name=" + WWW.EscapeURL(name) + "&highscore=" + WWW.EscapeURL(scoreToPost);
+        string postURL = POST_SCORE + "name=" + WWW.EscapeURL(name) + "&highscore=" + WWW.EscapeURL(scoreToPost) + "&hash=" + WWW.EscapeURL(GetMd5Hash(name + scoreToPost + SECRET_KEY));
 
         // Post Variable
         WWW hsPost = new WWW(postURL);
@@ -60,7 +62,7 @@ public class ScoreUpdater : MonoBehaviour
 
     IEnumerator PostUpdateGold(string name, string goldToPost)
     {
-        string postURL = POST_GOLD + "name=" + WWW.EscapeURL(name) + "&gold=" + WWW.EscapeURL(goldToPost);
+        string postURL = POST_GOLD + "name=" + WWW.EscapeURL(name) + "&gold=" + WWW.EscapeURL(goldToPost) + "&hash=" + WWW.EscapeURL(GetMd5Hash(name + goldToPost + SECRET_KEY));
 
         // Post Variable
         WWW hsPost = new WWW(postURL);
@@ -76,12 +78,20 @@ public class ScoreUpdater : MonoBehaviour
         WWW hsPost = new WWW(postURL);
         yield return hsPost;
 
-        Int32.TryParse(hsPost.text, out previousScore);
+        bool known = hsPost.error == null && Int32.TryParse(hsPost.text, out previousScore);
         Debug.Log(string.Empty + previousScore);
         // Check if the new high score is greater than the previous score and update if necessary
-        if (previousScore < highscore)
+        if (known && previousScore < highscore)
         {
             UpdateScore(username, highscore);
+        }
+    }
+
+    string GetMd5Hash(string input)
+    {
+        using (MD5 md5Hash = MD5.Create())
+        {
+            return BitConverter.ToString(md5Hash.ComputeHash(Encoding.UTF8.GetBytes(input))).Replace("-", "").ToLowerInvariant();
         }
     }
 }

@@ -22,7 +22,7 @@ public class GameTests : GameTest
         Assert.Equal(180f, Obj("PlayerModel").transform.eulerAngles.y, 0);
 
         Run("pad 0 0 0 0 a", "wait 0.3");
-        Assert.True(player.position.y > 1f);
+        Assert.InRange(player.position.y, 1f, 3f);
         Assert.True(Obj("PlayerModel").GetComponent<Animator>().GetBool("Jump"));
         Run("pad 0 0 0 0", "wait 1.5");
         Assert.Equal(0f, player.position.y, 2);

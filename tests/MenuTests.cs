@@ -16,6 +16,7 @@ public class MenuTests : GameTest
         Assert.Equal("alice@mail.example", Accounts.Find("alice").Email);
         Assert.Contains("text   LoginText: Registration Successful", shown);
         Assert.False(Obj("RegistrationCanvas").activeSelf);
+        Assert.DoesNotContain("pw1", Get<ClientRegistration>("RegistrationCanvas").postURL);
     }
 
     [Fact]
@@ -154,6 +155,8 @@ public class MenuTests : GameTest
         Assert.True(Get<Button>("ProfileSkin1").interactable);
         Assert.False(Get<Button>("ProfileSkin2").interactable);
         Assert.Equal(Color.yellow, Get<Button>("ProfileSkin0").colors.normalColor);
+        Run("send Profile AcceptChoices");
+        Assert.Equal(0, OptionsManager.options.characterSkin);
 
         Run("send Profile SelectSkin 1", "send Profile AcceptChoices");
         Assert.Equal(Color.yellow, Get<Button>("ProfileSkin1").colors.normalColor);

@@ -2,6 +2,8 @@
 // Routes match by path only, so requests sent through an HTTP proxy setting (absolute-form targets for
 // scores.example or game.example) land here too. Answers are text/plain, fields joined by the two characters "/t".
 using System.Globalization;
+using System.Security.Cryptography;
+using System.Text;
 
 int port = args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : 8085;
 WebApplication server = GameServerApp.Start(port);
@@ -50,6 +52,8 @@ public class AccountStore
 public static class GameServerApp
 {
     const string Sep = "/t";
+    /// <summary>The key the scripts sign score and gold updates with.</summary>
+    const string SecretKey = "YOUR_SECRET_KEY";
 
     public static WebApplication Start(int port)
     {
@@ -77,11 +81,12 @@ public static class GameServerApp
             return taken == "" ? Text("Registration Successful") : Text("Taken: " + taken);
         });
 
-        app.MapGet("/evocore/clientAuth.php", (HttpContext ctx) =>
+        app.MapPost("/evocore/clientAuth.php", async (HttpContext ctx) =>
         {
             Account a = store.Find(Q(ctx, "name"));
+            string password = ctx.Request.HasFormContentType ? (await ctx.Request.ReadFormAsync())["password"].ToString() : "";
             lock (store.Gate)
-                return a == null || a.Password != Q(ctx, "password")
+                return a == null || a.Password != password
                     ? Text("Incorrect Username or Password")
                     : Text(string.Join(Sep, "Verified", a.Name, a.HighScore, a.Gold));
         });
@@ -121,10 +126,10 @@ public static class GameServerApp
             lock (store.Gate) return Text((a?.HighScore ?? 0).ToString(CultureInfo.InvariantCulture));
         });
 
-        app.MapGet("/evocore/updateScore.php", (HttpContext ctx) => WithInt(ctx, "highscore", score =>
+        app.MapGet("/evocore/updateScore.php", (HttpContext ctx) => WithSignedInt(ctx, "highscore", score =>
             WithAccount(store, ctx, a => { a.HighScore = score; return Text("Score Updated"); })));
 
-        app.MapGet("/evocore/goldUpdate.php", (HttpContext ctx) => WithInt(ctx, "gold", gold =>
+        app.MapGet("/evocore/goldUpdate.php", (HttpContext ctx) => WithSignedInt(ctx, "gold", gold =>
             WithAccount(store, ctx, a => { a.Gold = gold; return Text("Gold Updated"); })));
 
         app.StartAsync().GetAwaiter().GetResult();
@@ -138,6 +143,11 @@ public static class GameServerApp
     static IResult WithInt(HttpContext ctx, string key, Func<int, IResult> then) =>
         int.TryParse(Q(ctx, key), NumberStyles.Integer, CultureInfo.InvariantCulture, out int value)
             ? then(value) : Text($"Bad {key}", 400);
+
+    /// <summary>WithInt for a request whose hash is the MD5 (lower-case hex) of name, value and the key.</summary>
+    static IResult WithSignedInt(HttpContext ctx, string key, Func<int, IResult> then) =>
+        Q(ctx, "hash") == Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(Q(ctx, "name") + Q(ctx, key) + SecretKey)))
+            ? WithInt(ctx, key, then) : Text("Bad hash", 403);
 
     static IResult WithAccount(AccountStore store, HttpContext ctx, Func<Account, IResult> then)
     {
