@@ -95,13 +95,13 @@ public class BulletLogic : MonoBehaviour {
 				bullet.transform.position = hit;
 				bullet.SetActive (true);
 				// Headshot damage is doubled for both the hit and the marker, e.g. 25 becomes 50.
-				other.gameObject.GetComponent<HeadshotCalculator>().BulletHit ((damage * 2));
+				other.gameObject.GetComponent<HeadshotCalculator>().BulletHit (damage * 2);
 				trail.GetComponent<TrailRenderer> ().Clear ();
 				gameObject.SetActive (false);
 				GameObject hitMarker = ObjectPool.pooler.GetPooledObject ("HitMarker");
 				hitMarker.transform.position = transform.position;
 				hitMarker.SetActive (true);
-				hitMarker.GetComponent<HitMarker> ().OnEntry ((damage * 2));
+				hitMarker.GetComponent<HitMarker> ().OnEntry (damage * 2);
 			}
 		}
 	}

@@ -39,7 +39,7 @@ public class LeaderboardFill : MonoBehaviour {
     public void AddScores () {
         contentPage.sizeDelta = new Vector2 (0, 105 * username.Length);
         foreach (string s in username) {
-            Transform card = Instantiate (leaderboardItem, contentPage.transform) as Transform;
+            Transform card = Instantiate (leaderboardItem, contentPage.transform);
             card.GetComponent<RectTransform> ().localPosition = new Vector3 (0, -105 * numberSpawned, 0);
             card.GetComponent<LeaderBar> ().number.text = "" + (numberSpawned + 1);
             card.GetComponent<LeaderBar> ().username.text = "" + username[numberSpawned];

@@ -22,7 +22,7 @@ public class ObjectPool : MonoBehaviour {
 		foreach (ObjectPoolItem item in itemsToPool) {
 			for (int i = 0; i < item.amountToPool; i++)
 			{
-				GameObject obj = (GameObject)Instantiate (item.objectToPool);
+				GameObject obj = Instantiate (item.objectToPool);
 				obj.transform.parent = transform;
 				obj.SetActive (false);
 				pooledObjects.Add(obj);
@@ -42,7 +42,7 @@ public class ObjectPool : MonoBehaviour {
 		foreach (ObjectPoolItem item in itemsToPool){
 			if (item.objectToPool.tag == tag){
 				if (item.shouldExpand){
-					GameObject obj = (GameObject)Instantiate (item.objectToPool);
+					GameObject obj = Instantiate (item.objectToPool);
 					obj.transform.parent = transform;
 					obj.SetActive (false);
 					pooledObjects.Add(obj);

@@ -54,7 +54,7 @@ public class ShootingScript : MonoBehaviour {
 					if (bullet2 != null) {
 						bullet2.transform.position = rifleEnd.transform.position;
 						Vector3 bulletRot = rifleEnd.transform.eulerAngles;
-						bulletRot.z = bulletRot.z + (Random.Range (-5, 5));
+						bulletRot.z = bulletRot.z + Random.Range (-5, 5);
 						bullet2.transform.rotation = Quaternion.Euler (bulletRot);
 						bullet2.SetActive (true);
 					}
@@ -62,7 +62,7 @@ public class ShootingScript : MonoBehaviour {
 					if (bullet3 != null) {
 						bullet3.transform.position = rifleEnd.transform.position;
 						Vector3 bulletRot = rifleEnd.transform.eulerAngles;
-						bulletRot.z = bulletRot.z + (Random.Range (-5, 5));
+						bulletRot.z = bulletRot.z + Random.Range (-5, 5);
 						bullet3.transform.rotation = Quaternion.Euler (bulletRot);
 						bullet3.SetActive (true);
 					}
