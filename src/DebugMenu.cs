@@ -22,9 +22,7 @@ public class DebugMenu : MonoBehaviour {
 
         timerText.text = "Time - " + minute + ":" + second;
 
-        float current = 0;
-        current = Time.frameCount / Time.time;
-        avgFrameRate = (int)current;
+        avgFrameRate = (int)(Time.frameCount / Time.time);
         display_Text.text = "FPS - " + avgFrameRate.ToString ();
         enemyText.text = "Enemies Killed " + ScoreTracker.scoreBoard.enemiesKilled;
 

@@ -60,9 +60,7 @@ public class OptionsMenu : MonoBehaviour {
     }
 
     public void HighGraphics () {
-        int nextWidth = resolution.width;
-        int nextHeight = resolution.height;
-        Screen.SetResolution (nextWidth, nextHeight, true);
+        Screen.SetResolution (resolution.width, resolution.height, true);
         QualitySettings.masterTextureLimit = 0;
         QualitySettings.pixelLightCount = 5;
         QualitySettings.antiAliasing = 2;
