@@ -72,10 +72,10 @@ public class LoginAuthenitcation : MonoBehaviour {
                 loggingIn = false;
                 results = hsPost.text.Split (new string[] { "/t" }, System.StringSplitOptions.RemoveEmptyEntries);
                 OptionsManager.options.username = results[1];
-                int.TryParse (results[2], out previousGold);
-                OptionsManager.options.highScore = previousGold;
-                int.TryParse (results[3], out previousScore);
-                OptionsManager.options.gold = previousScore;
+                int.TryParse (results[2], out previousScore);
+                OptionsManager.options.highScore = previousScore;
+                int.TryParse (results[3], out previousGold);
+                OptionsManager.options.gold = previousGold;
                 Debug.Log ("Success! Correct Password");
                 Debug.Log (hsPost.text);
                 GetComponent<LoginScripts> ().UpdateUsernames ();

@@ -1,6 +1,6 @@
 using UnityEngine;
 public class PlayerMovement : MonoBehaviour {
-	CharacterController rb;
+	CharacterController controller;
 	[Header("Req Assigns")]
 	public GameObject player;
 	public float turnSpeed;
@@ -15,14 +15,14 @@ public class PlayerMovement : MonoBehaviour {
 	public float jumpSpeed = 10.0f;
 	private float vSpeed;
 	void Start () {
-		rb = GetComponent<CharacterController> ();
+		controller = GetComponent<CharacterController> ();
 		leftRot = new Vector3 (0f, 0f, 0f);
 		leftQ = Quaternion.Euler (leftRot);
 		rightRot = new Vector3 (0f, 180f, 0f);
 		rightQ = Quaternion.Euler (rightRot);
 	}
 	void FixedUpdate () {
-		if (rb.isGrounded == true) {
+		if (controller.isGrounded == true) {
 			if (PlayerInput.inputManager.jump == false) {
 				PlayerInput.inputManager.jumpAvaliable = true;
 			}
@@ -51,7 +51,7 @@ public class PlayerMovement : MonoBehaviour {
 		}
 		moveVector.x = leftRight / 10;
 		moveVector.y = vSpeed * Time.deltaTime;
-		rb.Move (moveVector);
+		controller.Move (moveVector);
 		if (transform.position.z != 0) {
 			    transform.SetPositionAndRotation (new Vector3 (transform.position.x, transform.position.y, 0f), transform.rotation);
 		}
