@@ -87,21 +87,14 @@ public class EnemyStats : MonoBehaviour
     //3d sound clip at point
     GameObject PlayClipAtPoint(AudioClip clip)
     {
-        //1
         GameObject tempGO = new GameObject();
-        //2 // temporary game object
         tempGO.transform.position = transform.position;
-        //3
         tempGO.AddComponent<AudioSource>();
-        //4
         tempGO.GetComponent<AudioSource>().pitch = Random.Range(0.9f, 1.1f);
         //set source to 3d
         tempGO.GetComponent<AudioSource>().spatialBlend = 1;
-        //5
         tempGO.GetComponent<AudioSource>().PlayOneShot(clip, OptionsManager.options.soundVolume / 100f);
-        //6
         Destroy(tempGO, clip.length);
-        //7
         return tempGO;
     }
 
