@@ -94,7 +94,7 @@ public class LoginAuthenitcation : MonoBehaviour {
         }
     }
 
-    private string GetMd5Hash (MD5 md5Hash, string input) {
+    public static string GetMd5Hash (MD5 md5Hash, string input) {
         byte[] data = md5Hash.ComputeHash (Encoding.UTF8.GetBytes (input));
         StringBuilder sBuilder = new StringBuilder ();
         for (int i = 0; i < data.Length; i++) {

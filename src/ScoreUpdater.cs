@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Security.Cryptography;
-using System.Text;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -51,7 +50,7 @@ public class ScoreUpdater : MonoBehaviour
 
     IEnumerator PostUpdateScore(string name, string scoreToPost)
     {
-        string postURL = POST_SCORE + "name=" + WWW.EscapeURL(name) + "&highscore=" + WWW.EscapeURL(scoreToPost) + "&hash=" + WWW.EscapeURL(GetMd5Hash(name + scoreToPost + SECRET_KEY));
+        string postURL = POST_SCORE + "name=" + WWW.EscapeURL(name) + "&highscore=" + WWW.EscapeURL(scoreToPost) + "&hash=" + WWW.EscapeURL(LoginAuthenitcation.GetMd5Hash(MD5.Create(), name + scoreToPost + SECRET_KEY));
 
         // Post Variable
         WWW hsPost = new WWW(postURL);
@@ -62,7 +61,7 @@ public class ScoreUpdater : MonoBehaviour
 
     IEnumerator PostUpdateGold(string name, string goldToPost)
     {
-        string postURL = POST_GOLD + "name=" + WWW.EscapeURL(name) + "&gold=" + WWW.EscapeURL(goldToPost) + "&hash=" + WWW.EscapeURL(GetMd5Hash(name + goldToPost + SECRET_KEY));
+        string postURL = POST_GOLD + "name=" + WWW.EscapeURL(name) + "&gold=" + WWW.EscapeURL(goldToPost) + "&hash=" + WWW.EscapeURL(LoginAuthenitcation.GetMd5Hash(MD5.Create(), name + goldToPost + SECRET_KEY));
 
         // Post Variable
         WWW hsPost = new WWW(postURL);
@@ -84,14 +83,6 @@ public class ScoreUpdater : MonoBehaviour
         if (known && previousScore < highscore)
         {
             UpdateScore(username, highscore);
-        }
-    }
-
-    string GetMd5Hash(string input)
-    {
-        using (MD5 md5Hash = MD5.Create())
-        {
-            return BitConverter.ToString(md5Hash.ComputeHash(Encoding.UTF8.GetBytes(input))).Replace("-", "").ToLowerInvariant();
         }
     }
 }

@@ -69,12 +69,10 @@ public static class GameServerApp
         app.Urls.Add($"http://127.0.0.1:{port}");
         AccountStore store = app.Services.GetRequiredService<AccountStore>();
 
-        app.MapMethods("/evocore/adduser.php", new[] { "GET", "POST" }, async (HttpContext ctx) =>
+        app.MapPost("/evocore/adduser.php", async (HttpContext ctx) =>
         {
-            IFormCollection form = ctx.Request.HasFormContentType ? await ctx.Request.ReadFormAsync() : null;
-            string Field(string key) =>
-                form != null && !string.IsNullOrEmpty(form[key]) ? form[key].ToString() : ctx.Request.Query[key].ToString();
-            var account = new Account { Name = Field("name"), Password = Field("password"), Email = Field("email"), Mailing = Field("mailing") };
+            IFormCollection form = await ctx.Request.ReadFormAsync();
+            var account = new Account { Name = form["name"].ToString(), Password = form["password"].ToString(), Email = form["email"].ToString(), Mailing = form["mailing"].ToString() };
             if (account.Name == "" || account.Password == "" || account.Email == "")
                 return Text("Missing field", 400);
             string taken = store.Add(account);
